@@ -10,10 +10,17 @@ namespace NoahL
 {
     class PP_RET_EZTRIAL1 // eztrial1
     {
+        internal const int PP_FAILURE = 0;
+        internal const int PP_SUCCESS = 1;
     }
 
     class PP_RET_CODE // retcode
     {
+        internal const int PP_SUCCESS = 0;
+        internal const int PP_TRUE = 1;
+        internal const int PP_INVALID_HANDLE = -1;
+        internal const int PP_FILE_NOT_FOUND = -2;
+        internal const int PP_INVALID_LICENSE = -3;
     }
 
     class LicenseFile : PPHelper
@@ -45,6 +52,10 @@ namespace NoahL
         private Int16 n3LicenseType = 0;
         private Int32 maxNumberOfConcurrentUsers = 0;
         private string expireType = null;
+
+        public LicenseFile(bool noahSystem)
+            : base(noahSystem) {
+        }
 
         #region Support Methods
 
