@@ -12,9 +12,11 @@ using CommonUtil;
 using NoahLib;
 using log4net;
 using System.Collections.Generic;
+using System.Reflection;
 using NoahServerLib.Common.Way.Common.NoahHelper;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using NOAHErrorLib;
 
 namespace NoahL
 {/// <summary>
@@ -26,6 +28,8 @@ namespace NoahL
         protected int lfhandle;
         private readonly bool noahSystemDetected;
         private readonly Mutex lfAccess;
+        private int licenstypeoffset;
+        private static readonly ILog log = LogManager.GetLogger(typeof(PPHelper));
 
 
         //pp library
@@ -63,6 +67,10 @@ namespace NoahL
         public PPHelper(bool noahSystemDetected)
         {
             this.noahSystemDetected = noahSystemDetected;
+            lfAccess = new Mutex();
+            licenstypestring = new Dictionary<long, string>();
+            foreach (LicenseType licenseType in Enum.GetValues(typeof(LicenseType)))
+                licenstypestring[(long)licenseType] = licenseType.ToString();
         }
 
 
@@ -79,6 +87,8 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Uninitialize()
         {
+            Call(() => pp_lfclose(lfhandle));
+            lfhandle = 0;
         }
 
 
@@ -91,13 +101,23 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string GetLicenseFileInfo()
         {
-            return null;
+            return LicensePath("noah3.lf");
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DumpProperties()
         {
+            log.InfoFormat("license file {0}", NoahLicenseFilePath);
+            foreach (PP_VAR_CHAR varNo in Enum.GetValues(typeof(PP_VAR_CHAR)))
+                log.InfoFormat("{0}: {1}", varNo, GetString(varNo));
+            foreach (PP_VAR_NUM varNo in Enum.GetValues(typeof(PP_VAR_NUM)))
+                log.InfoFormat("{0}: {1}", varNo, GetValue(varNo));
+            foreach (PP_VAR_DATE varNo in Enum.GetValues(typeof(PP_VAR_DATE)))
+                log.InfoFormat("{0}: {1:d}", varNo, GetDate(varNo));
+            string typeName;
+            licenstypestring.TryGetValue(GetValue(PP_VAR_NUM.VAR_LICENSE_TYPE) - licenstypeoffset, out typeName);
+            log.InfoFormat("license type: {0}, days left: {1}", typeName, daysleft());
         }
         #endregion
 
@@ -107,14 +127,14 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string LicensePath(string LicenseFileName)
         {
-            return null;
+            return Path.Combine(lfPath, LicenseFileName);
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string LicensePath()
         {
-            return null;
+            return NoahLicenseFilePath;
         }
 
 
@@ -126,6 +146,7 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InitializeNoah3(bool ignoreNoahSystemDetected, bool acceptDemoFile)
         {
+            Initialize(ignoreNoahSystemDetected, acceptDemoFile, 0, GetLicenseFileInfo(), LicensePath("demo3.lf"));
         }
 
 
@@ -139,7 +160,7 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int InitializeNoah4(bool ignoreNoahSystemDetected, bool acceptDemoFile)
         {
-            return 0;
+            return Initialize(ignoreNoahSystemDetected, acceptDemoFile, 100, LicensePath("noah4.lf"), LicensePath("demo4.lf"));
         }
 
 
@@ -151,6 +172,23 @@ namespace NoahL
         {
             ProductType = default(LicenseProductType);
             UserType = default(LicenseUserType);
+            switch (LicenseType)
+            {
+                case LicenseType.NoahSingleUser:
+                    ProductType = LicenseProductType.Noah;
+                    UserType = LicenseUserType.SingleUser;
+                    break;
+                case LicenseType.NoahMultiUser:
+                    ProductType = LicenseProductType.Noah;
+                    UserType = LicenseUserType.MultiUser;
+                    break;
+                case LicenseType.NoahDemo:
+                    ProductType = LicenseProductType.Demo;
+                    UserType = LicenseUserType.SingleUser;
+                    break;
+                default:
+                    return false;
+            }
             return true;
         }
 
@@ -158,6 +196,9 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int ToInt(string s)
         {
+            int i;
+            if (int.TryParse(s, out i))
+                return i;
             return 0;
         }
 
@@ -173,7 +214,12 @@ namespace NoahL
             LicenseType = default(LicenseType);
             ProductType = default(LicenseProductType);
             UserType = default(LicenseUserType);
-            return true;
+            int serialNo = GetValue(PP_VAR_NUM.VAR_SERIAL_NUMBER);
+            if (serialNo <= 0)
+                return false;
+            SerialNo = serialNo;
+            LicenseType = (LicenseType)(GetValue(PP_VAR_NUM.VAR_LICENSE_TYPE) - licenstypeoffset);
+            return GetTypeInf(LicenseType, out ProductType, out UserType);
         }
 
 
@@ -185,7 +231,7 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int GetHardwareInfoVersion(string FileInfo)
         {
-            return 0;
+            return ToInt(FileInfo.Substring(0, 1));
         }
 
 
@@ -201,6 +247,14 @@ namespace NoahL
             MACAddress = 0;
             MainBoardID = 0;
             KeyBoardID = 0;
+            string hwInfo = GetString(PP_VAR_CHAR.VAR_HARDWARE_INFO);
+            if (hwInfo == null || hwInfo.Length != 25)
+                return false;
+            Version = GetHardwareInfoVersion(hwInfo);
+            DriveSerialNumber = ToInt(hwInfo.Substring(1, 6));
+            MACAddress = ToInt(hwInfo.Substring(7, 6));
+            MainBoardID = ToInt(hwInfo.Substring(13, 6));
+            KeyBoardID = ToInt(hwInfo.Substring(19, 6));
             return true;
         }
 
@@ -210,6 +264,17 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckHardware()
         {
+            int version, driveSerialNumber, macAddress, mainBoardID, keyBoardID;
+            if (!GetHWInfFromLicenceFile(out version, out driveSerialNumber, out macAddress, out mainBoardID, out keyBoardID))
+                return;
+            bool verified = version == 0
+                ? new HWCheck().Verify(driveSerialNumber, mainBoardID)
+                : new HWCheckVer1().Verify(driveSerialNumber, macAddress, mainBoardID, keyBoardID);
+            if (!verified)
+            {
+                log.ErrorFormat("license file {0} belongs to other hardware", NoahLicenseFilePath);
+                SetLicenseStateBlacklisted();
+            }
         }
 
 
@@ -222,7 +287,24 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected int Initialize(bool ignoreNoahSystemDetected, bool acceptDemoFile, int licenstypeoffset, string noah4LFFilepath, string demo4LFFilepath)
         {
-            return 0;
+            if (!noahSystemDetected && !ignoreNoahSystemDetected)
+                throw new NOAHException(NOAHErrorType.NOAH_SYSTEM_NOT_DETECTED);
+            this.licenstypeoffset = licenstypeoffset;
+            NoahLicenseFilePath = acceptDemoFile && !File.Exists(noah4LFFilepath) ? demo4LFFilepath : noah4LFFilepath;
+            int errorCode = 0;
+            int result = Eztrial1(NoahLicenseFilePath, string.Empty, ref errorCode);
+            if (result != PP_RET_EZTRIAL1.PP_SUCCESS)
+                return errorCode;
+            if (!acceptDemoFile && !IsLicenseNorP())
+            {
+                log.ErrorFormat("demo license {0} not accepted", NoahLicenseFilePath);
+                Uninitialize();
+                return PP_RET_CODE.PP_INVALID_LICENSE;
+            }
+            CheckHardware();
+            RemoveEveryoneAclAddedByLicenseSystem();
+            DumpProperties();
+            return result;
         }
 
 
@@ -233,13 +315,61 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RemoveEveryoneAclAddedByLicenseSystem()
         {
+            try
+            {
+                SecurityIdentifier everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                foreach (string dir in Directory.GetDirectories(lfPath, "*", SearchOption.AllDirectories))
+                {
+                    DirectorySecurity security = Directory.GetAccessControl(dir);
+                    security.PurgeAccessRules(everyone);
+                    Directory.SetAccessControl(dir, security);
+                }
+                foreach (string file in Directory.GetFiles(lfPath, "*", SearchOption.AllDirectories))
+                {
+                    FileSecurity security = File.GetAccessControl(file);
+                    security.PurgeAccessRules(everyone);
+                    File.SetAccessControl(file, security);
+                }
+            }
+            catch (Exception e)
+            {
+                log.Warn("cannot remove the Everyone ACLs of the license files", e);
+            }
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int Eztrial1(string demoLFFilepath, string passWord, ref int errorCode)
         {
-            return 0;
+            int code = 0;
+            int result = Call(() => pp_eztrial1(demoLFFilepath, passWord, ref code, ref lfhandle));
+            errorCode = code;
+            if (result != PP_RET_EZTRIAL1.PP_SUCCESS)
+                log.ErrorFormat("pp_eztrial1 failed for {0}: error code {1} ({2})", demoLFFilepath, errorCode, ErrorName(errorCode));
+            return result;
+        }
+
+
+        private static string ErrorName(int code)
+        {
+            foreach (FieldInfo field in typeof(PP_RET_CODE).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                if ((int)field.GetValue(null) == code)
+                    return field.Name;
+            return "unknown";
+        }
+
+
+        private T Call<T>(Func<T> ppCall)
+        {
+            lfAccess.WaitOne();
+            try
+            {
+                return ppCall();
+            }
+            finally
+            {
+                lfAccess.ReleaseMutex();
+            }
         }
 
         #region Stringmethoden
@@ -252,6 +382,9 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal string GetString(PP_VAR_CHAR varNo)
         {
+            StringBuilder buffer = new StringBuilder(256);
+            if (Call(() => pp_getvarchar(lfhandle, (int)varNo, buffer)) == PP_RET_CODE.PP_SUCCESS)
+                return buffer.ToString();
             return null;
         }
 
@@ -265,7 +398,7 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal int SetString(PP_VAR_CHAR varNo, string s)
         {
-            return 0;
+            return Call(() => pp_setvarchar(lfhandle, (int)varNo, new StringBuilder(s)));
         }
         #endregion
 
@@ -279,7 +412,10 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal int GetValue(PP_VAR_NUM varNo)
         {
-            return 0;
+            int value = 0;
+            if (Call(() => pp_getvarnum(lfhandle, (int)varNo, ref value)) == PP_RET_CODE.PP_SUCCESS)
+                return value;
+            return -1;
         }
         #endregion
 
@@ -293,6 +429,9 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal DateTime GetDate(PP_VAR_DATE varNo)
         {
+            int month = 0, day = 0, year = 0;
+            if (Call(() => pp_getvardate(lfhandle, (int)varNo, ref month, ref day, ref year)) == PP_RET_CODE.PP_SUCCESS && year > 0)
+                return new DateTime(year, month, day);
             return default;
         }
 
@@ -307,6 +446,7 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetDate(PP_VAR_DATE varNo, int month, int day, int year)
         {
+            Call(() => pp_setvardate(lfhandle, (int)varNo, month, day, year));
         }
         #endregion
 
@@ -317,7 +457,7 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal int expired()
         {
-            return 0;
+            return Call(() => pp_expired(lfhandle));
         }
 
 
@@ -327,7 +467,9 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal int daysleft()
         {
-            return 0;
+            int daysLeft = 0;
+            Call(() => pp_daysleft(lfhandle, ref daysLeft));
+            return daysLeft;
         }
 
 
@@ -337,32 +479,38 @@ namespace NoahL
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal int valdate()
         {
-            return 0;
+            return Call(() => pp_valdate(lfhandle));
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool IsLicenseNorP()
         {
-            return true;
+            string expireType = GetString(PP_VAR_CHAR.VAR_EXPIRE_TYPE);
+            return expireType == "N" || expireType == "P";
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetLicenseStateBlacklisted()
         {
+            SetDate(PP_VAR_DATE.VAR_EXP_DATE_SOFT, LicenseFile.BlacklistkDate.Month, LicenseFile.BlacklistkDate.Day, LicenseFile.BlacklistkDate.Year);
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetSuspicousLicense(DateTime? expireDate)
         {
+            SetDate(PP_VAR_DATE.VAR_EXP_DATE_SOFT, LicenseFile.SuspicousDate.Month, LicenseFile.SuspicousDate.Day, LicenseFile.SuspicousDate.Year);
+            if (expireDate.HasValue)
+                SetDate(PP_VAR_DATE.VAR_EXP_DATE_HARD, expireDate.Value.Month, expireDate.Value.Day, expireDate.Value.Year);
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void SetLicenseStateOk()
         {
+            SetDate(PP_VAR_DATE.VAR_EXP_DATE_SOFT, 0, 0, 0);
         }
     }
 }
