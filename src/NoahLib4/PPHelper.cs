@@ -355,7 +355,7 @@ namespace NoahL
             foreach (FieldInfo field in typeof(PP_RET_CODE).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
                 if ((int)field.GetValue(null) == code)
                     return field.Name;
-            return "unknown";
+            return null;
         }
 
 
@@ -468,8 +468,9 @@ namespace NoahL
         internal int daysleft()
         {
             int daysLeft = 0;
-            Call(() => pp_daysleft(lfhandle, ref daysLeft));
-            return daysLeft;
+            if (Call(() => pp_daysleft(lfhandle, ref daysLeft)) == PP_RET_CODE.PP_SUCCESS)
+                return daysLeft;
+            return 0;
         }
 
 

@@ -60,20 +60,55 @@ namespace NoahL
         #region Support Methods
 
         internal void CheckLicense() {
+            if (!licenseChecked)
+                internalCheckLicense();
+            if (!licenseOk)
+                throw new NOAHException(licenseStatus);
         }
 
         private bool esMagic = false;
 
         private bool IsESmagic() {
-            return true;
+            DateTime softExpiry = GetDate(PP_VAR_DATE.VAR_EXP_DATE_SOFT);
+            return softExpiry == SuspicousDate || softExpiry == BlacklistkDate;
         }
 
         private void CheckForClockTamper() {
+            if (Blacklisted)
+                return;
+            if (valdate() != PP_RET_CODE.PP_TRUE)
+                SetSuspicousLicense(lastDay);
+            else if (Suspicious)
+                SetLicenseStateOk();
+            esMagic = IsESmagic();
         }
 
         bool licenseChecked = false;
 
         private bool internalCheckLicense() {
+            licenseChecked = true;
+            licenseOk = false;
+            licenseStatus = NOAHErrorType.CANT_VALIDATE_LIC_FILE;
+            try {
+                Eztrial1Res = InitializeNoah4(false, true);
+            } catch (NOAHException e) {
+                licenseStatus = e.ErrorType;
+                return false;
+            }
+            if (Eztrial1Res != PP_RET_EZTRIAL1.PP_SUCCESS)
+                return false;
+            SetProperties();
+            CheckForClockTamper();
+            if (Blacklisted) {
+                licenseStatus = NOAHErrorType.LICENSE_BLACKLISTED;
+                return false;
+            }
+            if (expired() == PP_RET_CODE.PP_TRUE) {
+                licenseStatus = NOAHErrorType.LICENSE_EXPIRED;
+                return false;
+            }
+            licenseStatus = NOAHErrorType.OK;
+            licenseOk = true;
             return true;
         }
 
@@ -83,6 +118,28 @@ namespace NoahL
         /// Sets the properties.
         /// </summary>
         private void SetProperties() {
+            endUserFirstName = GetString(PP_VAR_CHAR.VAR_FIRST_NAME);
+            endUserLastName = GetString(PP_VAR_CHAR.VAR_LAST_NAME);
+            endUserAddress1 = GetString(PP_VAR_CHAR.VAR_ADDRESS1);
+            endUserAddress2 = GetString(PP_VAR_CHAR.VAR_ADDRESS2);
+            endUserCity = GetString(PP_VAR_CHAR.VAR_CITY);
+            endUserCompany = GetString(PP_VAR_CHAR.VAR_COMPANY);
+            endUserCountry = GetString(PP_VAR_CHAR.VAR_COUNTRY);
+            endUserEMail = GetString(PP_VAR_CHAR.VAR_EMAIL);
+            endUserPhone = GetString(PP_VAR_CHAR.VAR_PHONE);
+            endUserFax = GetString(PP_VAR_CHAR.VAR_FAX);
+            endUserProvince = GetString(PP_VAR_CHAR.VAR_PROVINCE);
+            endUserZip = GetString(PP_VAR_CHAR.VAR_ZIP);
+            licenseeManufacturerID = GetValue(PP_VAR_NUM.VAR_MANUFACTURER_ID);
+            licenseeSalesPersonID = GetValue(PP_VAR_NUM.VAR_SALES_PERSON_ID);
+            n3SerialNumber = GetValue(PP_VAR_NUM.VAR_SERIAL_NUMBER).ToString();
+            n3DaysLeft = daysleft();
+            n3LicenseType = (Int16)GetValue(PP_VAR_NUM.VAR_LICENSE_TYPE);
+            maxNumberOfConcurrentUsers = GetValue(PP_VAR_NUM.VAR_MAX_USERS);
+            expireType = GetString(PP_VAR_CHAR.VAR_EXPIRE_TYPE);
+            DateTime hardExpiry = GetDate(PP_VAR_DATE.VAR_EXP_DATE_HARD);
+            lastDay = hardExpiry == default(DateTime) ? (DateTime?)null : hardExpiry;
+            esMagic = IsESmagic();
         }
 
         #endregion
@@ -91,85 +148,87 @@ namespace NoahL
         /// Reloads this instance.
         /// </summary>
         internal void Reload() {
+            Uninitialize();
+            licenseChecked = false;
         }
 
         #region Public Properties
 
         public string EndUserFirstName {
-            get { return null; }
+            get { return endUserFirstName; }
             private set { }
         }
         public string EndUserLastName {
-            get { return null; }
+            get { return endUserLastName; }
             private set { }
         }
         public string EndUserAddress1 {
-            get { return null; }
+            get { return endUserAddress1; }
             private set { }
         }
         public string EndUserAddress2 {
-            get { return null; }
+            get { return endUserAddress2; }
             private set { }
         }
         public string EndUserCity {
-            get { return null; }
+            get { return endUserCity; }
             private set { }
         }
         public string EndUserCompany {
-            get { return null; }
+            get { return endUserCompany; }
             private set { }
         }
         public string EndUserCountry {
-            get { return null; }
+            get { return endUserCountry; }
             private set { }
         }
         public string EndUserEMail {
-            get { return null; }
+            get { return endUserEMail; }
             private set { }
         }
         public string EndUserFax {
-            get { return null; }
+            get { return endUserFax; }
             private set { }
         }
         public string EndUserPhone {
-            get { return null; }
+            get { return endUserPhone; }
             private set { }
         }
         public string EndUserProvince {
-            get { return null; }
+            get { return endUserProvince; }
             private set { }
         }
         public string EndUserZip {
-            get { return null; }
+            get { return endUserZip; }
             private set { }
         }
         public Int32 LicenseeManufacturerID {
-            get { return 0; }
+            get { return licenseeManufacturerID; }
             private set { }
         }
         public Int32 LicenseeSalesPersonID {
-            get { return 0; }
+            get { return licenseeSalesPersonID; }
             private set { }
         }
 
         public string N3SerialNumber {
-            get { return null; }
+            get { return n3SerialNumber; }
             private set { }
         }
         public Int32 N3DaysLeft {
-            get { return 0; }
+            get { return n3DaysLeft; }
             private set { }
         }
         public Int16 N3LicenseType {
-            get { return 0; }
+            get { return n3LicenseType; }
             private set { }
         }
         public Int32 MaxNumberOfConcurrentUsers {
-            get { return 0; }
+            get { return maxNumberOfConcurrentUsers; }
             private set { }
         }
         public string ExpireType {
-            get { return null; }
+            get { return expireType; }
             private set { }
         }
         /// <summary>
@@ -177,7 +236,7 @@ namespace NoahL
         /// </summary>
         /// <value><c>true</c> if blacklisted; otherwise, <c>false</c>.</value>
         public bool Blacklisted {
-            get { return true; }
+            get { return esMagic && GetDate(PP_VAR_DATE.VAR_EXP_DATE_SOFT) == BlacklistkDate; }
             private set { }
         }
         /// <summary>
@@ -185,7 +244,7 @@ namespace NoahL
         /// </summary>
         /// <value><c>true</c> if suspicious; otherwise, <c>false</c>.</value>
         public bool Suspicious {
-            get { return true; }
+            get { return esMagic && GetDate(PP_VAR_DATE.VAR_EXP_DATE_SOFT) == SuspicousDate; }
             private set { }
         }
 
@@ -194,7 +253,7 @@ namespace NoahL
         /// </summary>
         /// <value>The expire date.</value>
         public DateTime? ExpireDate {
-            get { return null; }
+            get { return lastDay; }
             private set { }
         }
 

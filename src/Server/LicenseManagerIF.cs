@@ -20,38 +20,45 @@ namespace NoahL
         /// <param name="noahClient">The noah client.</param>
         /// <param name="licenseManager">The license manager.</param>
         public LicenseManagerIF(INoahClient noahClient, LicenseManager licenseManager)
-            : base(noahClient) { }
+            : base(noahClient) { this.licenseManager = licenseManager; }
 
-        public void Dispose() { }
-        protected void InternalDispose(bool disposing) { }
+        public void Dispose() {
+            InternalDispose(true);
+            base.Dispose();
+        }
+        protected void InternalDispose(bool disposing) {
+            if (disposing && !disposed)
+                licenseManager = null;
+            disposed = true;
+        }
 
         #region INoahLicenseManager Members
         /// <summary>
         /// Gets the license info.
         /// </summary>
         /// <returns>a license info object containing the license information</returns>
-        public void GetLicenseInfo(out LicenseInfo licenseInfo) { licenseInfo = null; }
+        public void GetLicenseInfo(out LicenseInfo licenseInfo) { licenseManager.GetLicenseInfo(out licenseInfo); }
 
         /// <summary>
         /// Checks the license.
         /// </summary>
         /// <returns>success or failure</returns>
-        public void CheckLicense() { }
+        public void CheckLicense() { licenseManager.CheckLicense(); }
 
         /// <summary>
         /// Increments the number of running licenses.
         /// </summary>
-        public void IncrementNumberOfRunningLicenses() { }
+        public void IncrementNumberOfRunningLicenses() { licenseManager.IncrementNumberOfRunningLicenses(); }
 
         /// <summary>
         /// Decrements the number of running licenses.
         /// </summary>
-        public void DecrementNumberOfRunningLicenses() { }
+        public void DecrementNumberOfRunningLicenses() { licenseManager.DecrementNumberOfRunningLicenses(); }
 
         /// <summary>
         /// Obtains the license.
         /// </summary>
-        public void ObtainLicense() { }
+        public void ObtainLicense() { licenseManager.ObtainLicense(); }
         #endregion
     }
 }

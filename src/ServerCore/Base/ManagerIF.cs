@@ -31,46 +31,53 @@ namespace NoahServerCore
         /// <summary>
         /// Dispose method for this object.
         /// </summary>
-        public void Dispose(){}
+        public void Dispose(){
+            InternalDispose(true);
+            GC.SuppressFinalize(this);
+        }
 
         /// <summary>
         /// Internal dispose method
         /// </summary>
         /// <param name="disposing"></param>
-        protected virtual void InternalDispose(bool disposing){}
+        protected virtual void InternalDispose(bool disposing){
+            if (disposing && !disposed)
+                noahClient = null;
+            disposed = true;
+        }
 
         /// <summary>
         /// Constructor that registers the noah client
         /// </summary>
         /// <param name="noahClient"></param>
-        public ManagerIF(INoahClient noahClient){}
+        public ManagerIF(INoahClient noahClient){ this.noahClient = noahClient; }
 
         #region ICallerInfo Members
 
         /// <summary>
         /// Gets the name of the NOAH client that started this object
         /// </summary>
-        public string Name { get{ return null; } }
+        public string Name { get{ return noahClient.Name; } }
 
         /// <summary>
         /// Gets the IP address of the NOAH client that started this object
         /// </summary>
-        public string IPAddress { get{ return null; } }
+        public string IPAddress { get{ return noahClient.IPAddress; } }
         
         /// <summary>
         /// Gets the pid of the NOAH client that started this object
         /// </summary>
-        public int ClientPid { get{ return 0; } }
+        public int ClientPid { get{ return noahClient.ClientPid; } }
 
         /// <summary>
         /// Gets the connection GUID of the client that started this object
         /// </summary>
-        public Guid ConnectionGUID { get{ return Guid.Empty; } }
+        public Guid ConnectionGUID { get{ return noahClient.ConnectionGUID; } }
 
         /// <summary>
         /// Gets the NOAH version running on the NOAH client
         /// </summary>
-        public string ClientVersion { get{ return null; } }
+        public string ClientVersion { get{ return noahClient.ClientVersion; } }
         #endregion
 
         /// <summary>
